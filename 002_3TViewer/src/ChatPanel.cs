@@ -35,7 +35,7 @@ public sealed class ChatPanel : UserControl
         this.Client = client;
         if (this.Client.MemberRequest != null)
         {
-            if (this.Session.Actor.ActorType == ActorTypes.RemoteViewerProgram)
+            if (this.Session.RootDevice.ActorType == ActorTypes.RemoteViewerProgram)
             {
                 this.toolTip.SetToolTip(this.screenButton, StringLookup.Get(1831299580));
                 this.screenButton.PressedImage = ImageResources.GetBitmap59();
@@ -496,8 +496,8 @@ public sealed class ChatPanel : UserControl
     {
         if (this.input.HasUserText && !string.IsNullOrEmpty(this.input.Text))
         {
-            this.Session.SendData(new Data(this.Session.Actor.ID, this.Client.ID, BroadcastTypes.Route, DataTypes.ChatMessage, this.Client, this.Session.NextSequence(), new ChatData(this.Session.Actor.ID, this.Session.Actor.Name, this.Client.Name, this.input.Text).ToByte()));
-            this.AppendMessage(true, this.Session.Actor.Name, this.input.Text, false);
+            this.Session.SendData(new Data(this.Session.RootDevice.ID, this.Client.ID, BroadcastTypes.Route, DataTypes.ChatMessage, this.Client, this.Session.NextSequence(), new ChatData(this.Session.RootDevice.ID, this.Session.RootDevice.Name, this.Client.Name, this.input.Text).ToByte()));
+            this.AppendMessage(true, this.Session.RootDevice.Name, this.input.Text, false);
             this.input.Text = string.Empty;
             if (resetInput)
             {
@@ -568,12 +568,12 @@ public sealed class ChatPanel : UserControl
     {
         if (!string.IsNullOrEmpty(request.Header))
         {
-            this.AppendMessage(this.Session.Actor.ActorType != ActorTypes.RemoteViewerProgram, request.Requester + StringLookup.Get(1831299969) + request.CreatedAt + StringLookup.Get(1831299976), request.Header, false);
-            this.AppendMessage(this.Session.Actor.ActorType != ActorTypes.RemoteViewerProgram, request.Requester, request.Content, false);
+            this.AppendMessage(this.Session.RootDevice.ActorType != ActorTypes.RemoteViewerProgram, request.Requester + StringLookup.Get(1831299969) + request.CreatedAt + StringLookup.Get(1831299976), request.Header, false);
+            this.AppendMessage(this.Session.RootDevice.ActorType != ActorTypes.RemoteViewerProgram, request.Requester, request.Content, false);
         }
         else
         {
-            this.AppendMessage(this.Session.Actor.ActorType != ActorTypes.RemoteViewerProgram, request.Requester + StringLookup.Get(1831299969) + request.CreatedAt + StringLookup.Get(1831299976), request.Content, false);
+            this.AppendMessage(this.Session.RootDevice.ActorType != ActorTypes.RemoteViewerProgram, request.Requester + StringLookup.Get(1831299969) + request.CreatedAt + StringLookup.Get(1831299976), request.Content, false);
         }
     }
 
@@ -588,20 +588,20 @@ public sealed class ChatPanel : UserControl
 
     private void OnInputKeyPress(object sender, KeyPressEventArgs e)
     {
-        this.Session.Send(new Packet(this.Session.Actor.ID, this.Client.ID, BroadcastTypes.Route, DataTypes.Typing, this.Session.NextSequence(), 0, null, this.Client, this.Client.RemoteEndpoint), this.Client.RemoteEndpoint);
+        this.Session.pfAddPacketToSendingQueue(new Packet(this.Session.RootDevice.ID, this.Client.ID, BroadcastTypes.Route, DataTypes.Typing, this.Session.NextSequence(), 0, null, this.Client, this.Client.RemoteEndpoint));
     }
 
     private void OnScreenButtonClick(object sender, EventArgs e)
     {
         if (!this.Client.IsDisconnected && this.Client.MemberRequest != null)
         {
-            if (this.Session.Actor.ActorType == ActorTypes.RemoteViewerProgram)
+            if (this.Session.RootDevice.ActorType == ActorTypes.RemoteViewerProgram)
             {
                 if (!this.Client.IsCameraOn)
                 {
                     this.Client.IsCameraOn = true;
                     this.Client.IsScreenFromRequest = true;
-                    this.Session.Send(new Packet(this.Session.Actor.ID, this.Client.MemberRequest.ID, BroadcastTypes.Route, DataTypes.ScreenRequest, this.Session.NextSequence(), 0, null));
+                    this.Session.pfAddPacketToSendingQueue(new Packet(this.Session.RootDevice.ID, this.Client.MemberRequest.ID, BroadcastTypes.Route, DataTypes.ScreenRequest, this.Session.NextSequence(), 0, null));
                 }
             }
             else if (this.Client.IsCameraOn)
@@ -619,13 +619,13 @@ public sealed class ChatPanel : UserControl
             this.Client.IsCameraOn = false;
             if (!this.Client.IsDisconnected)
             {
-                if (this.Session.Actor.ActorType == ActorTypes.RemoteViewerProgram)
+                if (this.Session.RootDevice.ActorType == ActorTypes.RemoteViewerProgram)
                 {
-                    this.Session.Send(new Packet(this.Session.Actor.ID, this.Client.ID, BroadcastTypes.Broadcast, DataTypes.Notification, this.Session.NextSequence(), 0, new Notification(NotificationsTypes.RequestCancelled, this.Client.MemberRequest.RequestId).ToByte()));
+                    this.Session.pfAddPacketToSendingQueue(new Packet(this.Session.RootDevice.ID, this.Client.ID, BroadcastTypes.Broadcast, DataTypes.Notification, this.Session.NextSequence(), 0, new Notification(NotificationsTypes.RequestCancelled, this.Client.MemberRequest.RequestId).ToByte()));
                 }
                 else
                 {
-                    this.Session.Send(new Packet(this.Session.Actor.ID, this.Client.ID, BroadcastTypes.Broadcast, DataTypes.Notification, this.Session.NextSequence(), 0, new Notification(NotificationsTypes.RequestCancelled, this.Client.MemberRequest.RequestId).ToByte()));
+                    this.Session.pfAddPacketToSendingQueue(new Packet(this.Session.RootDevice.ID, this.Client.ID, BroadcastTypes.Broadcast, DataTypes.Notification, this.Session.NextSequence(), 0, new Notification(NotificationsTypes.RequestCancelled, this.Client.MemberRequest.RequestId).ToByte()));
                 }
             }
         }
@@ -707,6 +707,7 @@ public sealed class ChatPanel : UserControl
         sendButton.Size = new Size(0x17, 0x16);
         sendButton.TabIndex = 0x15;
         toolTip.SetToolTip(sendButton, StringLookup.Get(1831302208));
+        sendButton.AddActivated((sender, e) => this.SendMessage(true));
         browser.IsWebBrowserContextMenuEnabled = false;
         browser.Location = new Point(7, 0x1d);
         browser.Name = StringLookup.Get(1831300839);

@@ -58,6 +58,9 @@ public sealed partial class BalloonPopup : BaseForm
 
         Owner = mdi;
         Slot = DataID;
+        chatControl = new ChatControl(mdi, DataID, IP_PC名稱);
+        chatControl.Location = new Point(2, 4);
+        Controls.Add(chatControl);
         Item = chatControl;
     }
 

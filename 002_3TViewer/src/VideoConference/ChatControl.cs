@@ -579,6 +579,7 @@ public sealed class ChatControl : UserControl
 		this.pictureBoxButton2.NormalImage = ImageResources.GetBitmap6();
 		this.pictureBoxButton2.Size = new System.Drawing.Size(23, 22);
 		this.pictureBoxButton2.TabIndex = 21;
+		this.pictureBoxButton2.AddActivated((sender, e) => sendMessage(true));
 		// 
 		// webBrowser
 		// 
@@ -592,7 +593,7 @@ public sealed class ChatControl : UserControl
 		// 
 		// textBoxEX2
 		// 
-		this.textBoxEX2.ff(StringLookup.akh(1831300840));
+		this.textBoxEX2.SetPlaceholder(StringLookup.akh(1831300840));
 		this.textBoxEX2.Font = new System.Drawing.Font(StringLookup.akh(1831289891), 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 		this.textBoxEX2.Location = new System.Drawing.Point(6, 221);
 		this.textBoxEX2.Name = StringLookup.akh(1831300859);
@@ -682,14 +683,14 @@ public sealed class ChatControl : UserControl
 
 	void sendMessage(bool clear)
 	{
-		if (textBoxEX2.ew && !String.IsNullOrEmpty(textBoxEX2.Text))
+		if (textBoxEX2.HasUserText && !String.IsNullOrEmpty(textBoxEX2.Text))
 		{
-			session.pf(new Shared.Data(session.nj.ID, channelId, Shared.BroadcastTypes.SYNC, Shared.DataTypes.DISPLAY_MESSAGE, session.pf(), ((Shared.IP2PBase)new Shared.ChatData(session.nj.ID, session.nj.Name, channelName, textBoxEX2.Text)).ToByte()));
-			AppendMessage(true, session.nj.Name, textBoxEX2.Text, false);
+			session.SendData(new Shared.Data(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.ChatMessage, session.NextSequence(), ((Shared.IP2PBase)new Shared.ChatData(session.RootDevice.ID, session.RootDevice.Name, channelName, textBoxEX2.Text)).ToByte()));
+			AppendMessage(true, session.RootDevice.Name, textBoxEX2.Text, false);
 
 			textBoxEX2.Text = String.Empty;
 			if (clear)
-				textBoxEX2.fg(false);
+				textBoxEX2.SetActive(false);
 		}
 	}
 
@@ -705,7 +706,7 @@ public sealed class ChatControl : UserControl
 
 		if (addStreamerIcon)
 		{
-			htmlBody = htmlBody + StringLookup.akh(1831300866) + ImageEncoder.adf(ImageResources.GetBitmap7(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
+			htmlBody = htmlBody + StringLookup.akh(1831300866) + ImageEncoder.ToBase64(ImageResources.GetBitmap7(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
 			htmlBody = htmlBody + StringLookup.akh(1831301029) + from + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831301007) + Shared.Methods.DetectUrl(html) + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831301095) + DateTime.Now.ToString(StringLookup.akh(1831301118)) + StringLookup.akh(1831301058);
@@ -718,7 +719,7 @@ public sealed class ChatControl : UserControl
 		}
 		else if (mine)
 		{
-			htmlBody = htmlBody + StringLookup.akh(1831299088) + ImageEncoder.adf(ImageResources.GetBitmap48(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
+			htmlBody = htmlBody + StringLookup.akh(1831299088) + ImageEncoder.ToBase64(ImageResources.GetBitmap48(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
 			htmlBody = htmlBody + StringLookup.akh(1831301029) + from + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831299154) + Shared.Methods.DetectUrl(html) + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831301095) + DateTime.Now.ToString(StringLookup.akh(1831301118)) + StringLookup.akh(1831301058);
@@ -731,7 +732,7 @@ public sealed class ChatControl : UserControl
 		}
 		else
 		{
-			htmlBody = htmlBody + StringLookup.akh(1831299209) + ImageEncoder.adf(ImageResources.GetBitmap43(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
+			htmlBody = htmlBody + StringLookup.akh(1831299209) + ImageEncoder.ToBase64(ImageResources.GetBitmap43(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
 			htmlBody = htmlBody + StringLookup.akh(1831299276) + iconText + StringLookup.akh(1831299380) + from + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831299154) + Shared.Methods.DetectUrl(html) + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831301095) + DateTime.Now.ToString(StringLookup.akh(1831301118)) + StringLookup.akh(1831301058);
@@ -755,7 +756,7 @@ public sealed class ChatControl : UserControl
 
 	private void textBox1_KeyPress(object sender, KeyPressEventArgs e)
 	{
-		session.pf(new Shared.Packet(session.nj.ID, channelId, Shared.BroadcastTypes.SYNC, Shared.DataTypes.COMMAND, session.pf(), (ushort)0, null));
+		session.pfAddPacketToSendingQueue(new Shared.Packet(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.Typing, session.NextSequence(), (ushort)0, null));
 	}
 
 	private delegate void RefreshDelegate();
