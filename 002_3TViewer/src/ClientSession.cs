@@ -22,9 +22,11 @@ public class ClientSession : Form
     readonly FlowLayoutPanel requests = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
     readonly Dictionary<int, BalloonPopup> popups = new Dictionary<int, BalloonPopup>();
     readonly System.Windows.Forms.Timer screenTimer = new System.Windows.Forms.Timer { Interval = 1000 };
+    readonly Queue<Packet> postponed = new Queue<Packet>();
     EventHandler controlStart, controlEnd;
     TcpClient connection;
     int sequence;
+    bool receiving;
 
     public ClientSession(string serverAddress, int serverPort)
     {
@@ -120,7 +122,28 @@ public class ClientSession : Form
         return buffer;
     }
 
+    // The chat controls call Application.DoEvents, which can hand in the next packet before this one is done:
+    // that one waits and is handed in again afterwards.
     void Receive(Packet packet)
+    {
+        if (receiving)
+        {
+            postponed.Enqueue(packet);
+            return;
+        }
+        receiving = true;
+        try
+        {
+            Handle(packet);
+        }
+        finally
+        {
+            receiving = false;
+            while (postponed.Count > 0) BeginInvoke(new Action<Packet>(Receive), postponed.Dequeue());
+        }
+    }
+
+    void Handle(Packet packet)
     {
         var panel = FindPanel(p => p.Client.ID == packet.SenderId);
         BalloonPopup popup;

@@ -55,7 +55,10 @@ static class Program
         else if (words[0] == "end") Send(viewer, DataTypes.ControlEnd, null);
         else if (words[0] == "chat") Send(viewer, DataTypes.ChatMessage, new ChatData(OwnDevice, "Server", null, text).ToByte());
         else if (words[0] == "request" && parts.Length == 3)
-            Send(viewer, DataTypes.MemberRequest, new RequestData(OwnDevice, Interlocked.Increment(ref lastRequest), parts[0], parts[1], parts[2]).ToByte());
+        {
+            Send(viewer, DataTypes.MemberRequest, new RequestData(OwnDevice, ++lastRequest, parts[0], parts[1], parts[2]).ToByte());
+            Console.WriteLine("sent request " + lastRequest);
+        }
         else if (words[0] == "screen") Send(viewer, DataTypes.ScreenRequest, null);
         else if (words[0] == "cancel" && int.TryParse(text, out requestId))
             Send(viewer, DataTypes.Notification, new Notification(NotificationsTypes.RequestCancelled, requestId).ToByte());
