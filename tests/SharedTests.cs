@@ -90,9 +90,11 @@ public class SharedTests
         Assert.Equal(0, root.Servers.Count);
         Assert.Equal(3, root.Clients.Items.Single().ID);
 
-        for (int i = 0; i < 61; i++) root.KeepAliveAdd();
+        for (int i = 0; i < 60; i++) root.KeepAliveAdd();
+        root.KeepAlives[0] = -1;
+        root.KeepAliveAdd();
         Assert.Equal(60, root.KeepAlives.Count);
-        Assert.True(root.KeepAlives.Zip(root.KeepAlives.Skip(1), (x, y) => x <= y).All(ordered => ordered));
+        Assert.DoesNotContain(-1, root.KeepAlives);
     }
 
     [Fact]

@@ -222,6 +222,15 @@ public sealed class ViewerTests : IDisposable
         Assert.Equal(new[] { 9, Teacher }, popups.Select(p => p.Slot));
         Assert.Equal(new[] { "Other", "Teacher" }, popups.Select(p => p.Item.channelName));
         Assert.True(popups.All(p => p.Visible && p.Region != null));
+
+        var input = popups[1].Item.Controls.OfType<ChatInput>().Single();
+        input.SetActive(true);
+        input.Text = "reply";
+        Raise(input, "OnKeyPress", new KeyPressEventArgs('r'));
+        Raise(input, "OnKeyDown", new KeyEventArgs(Keys.Return));
+        Assert.Equal(Teacher, Next(DataTypes.Typing).RecipientId);
+        var message = Next(DataTypes.ChatMessage);
+        Assert.Equal(new object[] { Teacher, "reply", "Teacher" }, new object[] { message.RecipientId, new ChatData(message.Payload).Content, new ChatData(message.Payload).To });
     }
 
     [Fact]
