@@ -219,16 +219,19 @@ public class ClientSession : Form
 
     void SendScreens()
     {
+        var viewers = RootDevice.Clients.Items.Where(c => c.IsCameraOn && c.IsScreenFromRequest).ToArray();
+        if (viewers.Length == 0) return;
         var bounds = Screen.PrimaryScreen.Bounds;
-        foreach (var client in RootDevice.Clients.Items.Where(c => c.IsCameraOn && c.IsScreenFromRequest).ToArray())
-            using (var screen = new Bitmap(bounds.Width, bounds.Height))
-            using (var png = new MemoryStream())
-            {
-                using (var graphics = Graphics.FromImage(screen))
-                    graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
-                screen.Save(png, ImageFormat.Png);
-                pfAddPacketToSendingQueue(new Packet(RootDevice.ID, client.ID, BroadcastTypes.Route, DataTypes.RequestDesktopView, NextSequence(), 0, png.ToArray()));
-            }
+        using (var screen = new Bitmap(bounds.Width, bounds.Height))
+        using (var png = new MemoryStream())
+        {
+            using (var graphics = Graphics.FromImage(screen))
+                graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+            screen.Save(png, ImageFormat.Png);
+            var frame = png.ToArray();
+            foreach (var viewer in viewers)
+                pfAddPacketToSendingQueue(new Packet(RootDevice.ID, viewer.ID, BroadcastTypes.Route, DataTypes.RequestDesktopView, NextSequence(), 0, frame));
+        }
     }
 
     protected override void Dispose(bool disposing)
