@@ -72,6 +72,17 @@ public class SharedTests
         Assert.True(a.IsDisconnected && b.IsDisconnected);
         list.Remove(a);
         Assert.Null(list.FirstOrDefault(1));
+
+        var adding = System.Threading.Tasks.Task.Run(() =>
+        {
+            for (int i = 0; i < 200000; i++) { var c = new ClientInfo { ID = 5 }; list.Add(c); list.Remove(c); }
+        });
+        while (!adding.IsCompleted)
+        {
+            Assert.Null(list.FirstOrDefault(9));
+            list.Disconnect();
+        }
+        adding.Wait();
     }
 
     [Fact]

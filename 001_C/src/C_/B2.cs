@@ -430,53 +430,59 @@ namespace Shared
 
         public void Disconnect()
         {
-            foreach (var item in Items)
-            {
-                item.IsDisconnected = true;
-            }
+            lock (Items)
+                foreach (var item in Items)
+                {
+                    item.IsDisconnected = true;
+                }
         }
 
         public ClientInfo FirstOrDefault(int id, string password)
         {
             if (id == 0 || string.IsNullOrEmpty(password)) return null;
-            foreach (var item in Items)
-                if (item.ID == id && item.Password == password)
-                    return item;
+            lock (Items)
+                foreach (var item in Items)
+                    if (item.ID == id && item.Password == password)
+                        return item;
             return null;
         }
 
         public ClientInfo FirstOrDefault(int id)
         {
             if (id == 0) return null;
-            foreach (var item in Items)
-                if (item.ID == id)
-                    return item;
+            lock (Items)
+                foreach (var item in Items)
+                    if (item.ID == id)
+                        return item;
             return null;
         }
 
         public ClientInfo FirstOrDefaultMachineId(string MachineId)
         {
             if (string.IsNullOrEmpty(MachineId)) return null;
-            foreach (var item in Items)
-                if (item.MachineId == MachineId)
-                    return item;
+            lock (Items)
+                foreach (var item in Items)
+                    if (item.MachineId == MachineId)
+                        return item;
             return null;
         }
 
         public ClientInfo FirstOrDefault(TcpClient client)
         {
-            foreach (var item in Items)
-                if (item.Client == client)
-                    return item;
+            lock (Items)
+                foreach (var item in Items)
+                    if (item.Client == client)
+                        return item;
             return null;
         }
 
         public ClientInfo FirstOrDefault(IPEndPoint remoteEP)
         {
-            foreach (var item in Items)
-                if (item.RemoteEndpoint != null &&
-                    item.RemoteEndpoint.Equals(remoteEP))
-                    return item;
+            lock (Items)
+                foreach (var item in Items)
+                    if (item.RemoteEndpoint != null &&
+                        item.RemoteEndpoint.Equals(remoteEP))
+                        return item;
             return null;
         }
 
