@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Net;
 using System.Windows.Forms;
 using Shared;
 
@@ -488,7 +489,7 @@ public sealed class ChatPanel : UserControl
     public void ShowMessage(bool isOwn, string sender, string message, bool isSystem)
     {
         this.typingTimer.Stop();
-        this.browser.Document.InvokeScript(StringLookup.Get(1831300001));
+        this.browser.Document?.InvokeScript(StringLookup.Get(1831300001));
         this.AppendMessage(isOwn, sender, message, isSystem);
     }
 
@@ -515,6 +516,16 @@ public sealed class ChatPanel : UserControl
         else
         {
             Application.DoEvents();
+            if (this.browser.ReadyState != WebBrowserReadyState.Complete)
+            {
+                // The page set in the constructor is still loading: the message is added once it has loaded.
+                WebBrowserDocumentCompletedEventHandler loaded = null;
+                loaded = (s, e) => { this.browser.DocumentCompleted -= loaded; this.AppendMessage(isOwn, sender, message, isSystem); };
+                this.browser.DocumentCompleted += loaded;
+                return;
+            }
+            sender = WebUtility.HtmlEncode(sender);
+            message = WebUtility.HtmlEncode(message);
             string html = string.Empty;
             if (isSystem)
             {

@@ -676,7 +676,7 @@ public sealed class ChatControl : UserControl
 	public void DisplayMessage(bool mine, string from, string html, bool addStreamerIcon)
 	{
 		timer.Stop();
-		webBrowser.Document.InvokeScript(StringLookup.akh(1831300001)); 
+		webBrowser.Document?.InvokeScript(StringLookup.akh(1831300001)); 
 
 		AppendMessage(mine, from, html, addStreamerIcon);
 	}
@@ -697,6 +697,14 @@ public sealed class ChatControl : UserControl
 	public void AppendMessage(bool mine, string from, string html, bool addStreamerIcon)
 	{
 		if (InvokeRequired) { Invoke(new AppendMessageDelegate(AppendMessage), mine, from, html, addStreamerIcon); return; }
+		if (webBrowser.ReadyState != WebBrowserReadyState.Complete)
+		{
+			// The page set in the constructor is still loading: the message is added once it has loaded.
+			WebBrowserDocumentCompletedEventHandler loaded = null;
+			loaded = (s, e) => { webBrowser.DocumentCompleted -= loaded; AppendMessage(mine, from, html, addStreamerIcon); };
+			webBrowser.DocumentCompleted += loaded;
+			return;
+		}
 
 		from = WebUtility.HtmlEncode(from);
 		html = WebUtility.HtmlEncode(html);
