@@ -88,8 +88,7 @@ public sealed class ViewerTests : IDisposable
 
     static void Raise(Control control, string method, EventArgs e)
     {
-        try { typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e }); }
-        catch (TargetInvocationException) { } // a step that reads the WebBrowser's document, which mono's WebBrowser lacks
+        typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
     }
 
     void LogIn(int number)
@@ -194,6 +193,32 @@ public sealed class ViewerTests : IDisposable
     }
 
     [Fact]
+    public void ADroppedLinkIsShownOnTheTrayAndStopsTheQueue()
+    {
+        LogIn(2);
+        stream.Close();
+        var icon = TrayIconManager.GetTrayIcon();
+        Until(() => icon.BalloonTipIcon == ToolTipIcon.Error && icon.BalloonTipText.Contains(":" + ((IPEndPoint)listener.LocalEndpoint).Port + " "));
+        Click("轉送控制權限(&T)...", "一般使用動作(&S)");
+    }
+
+    [Fact]
+    public void PacketsHandedInWhileOneIsHandledKeepTheirOrder()
+    {
+        session.OnReceivingControlStart((s, e) =>
+        {
+            Send(DataTypes.TryStudentLogin, new Ack(0) { RecipientId = 5 }, 0);
+            Thread.Sleep(300);
+            Application.DoEvents(); // as the chat controls do: 5 is handed in while ControlStart is handled
+            Send(DataTypes.TryStudentLogin, new Ack(0) { RecipientId = 6 }, 0);
+            Thread.Sleep(300);
+        });
+        Send(DataTypes.ControlStart, null);
+        Pump(1);
+        Assert.Equal(6, session.RootDevice.ID);
+    }
+
+    [Fact]
     public void ExitClosesTheProgramsWindows()
     {
         session.Show();
@@ -222,6 +247,7 @@ public sealed class ViewerTests : IDisposable
         Assert.Equal(new[] { 9, Teacher }, popups.Select(p => p.Slot));
         Assert.Equal(new[] { "Other", "Teacher" }, popups.Select(p => p.Item.channelName));
         Assert.True(popups.All(p => p.Visible && p.Region != null));
+        popups[1].Item.ShowChatMessage("Teacher", new ChatData(Teacher, "Teacher", null, "before the page has loaded"));
 
         var input = popups[1].Item.Controls.OfType<ChatInput>().Single();
         input.SetActive(true);
@@ -238,6 +264,7 @@ public sealed class ViewerTests : IDisposable
     {
         LogIn(4);
         var panel = RequestPanel(21);
+        panel.ShowChatData("Alice", new ChatData(Teacher, "Alice", null, "before the page has loaded"));
         Assert.Equal(new object[] { Teacher, "Alice", 21 }, new object[] { panel.Client.ID, panel.Client.Name, panel.Client.MemberRequest.RequestId });
         Assert.Same(panel.Client, session.RootDevice.Clients.FirstOrDefault(Teacher));
 

@@ -45,7 +45,7 @@ public class ClientSession : Form
 
     public void pfAddPacketToSendingQueue(Packet packet)
     {
-        sendingQueue.Add(packet);
+        if (!sendingQueue.IsAddingCompleted) sendingQueue.Add(packet);
     }
 
     public void SendData(Data data)
@@ -95,6 +95,7 @@ public class ClientSession : Form
         }
         catch (Exception e) when (e is SocketException || e is IOException || e is ObjectDisposedException)
         {
+            Fail(e);
         }
     }
 
@@ -110,7 +111,24 @@ public class ClientSession : Form
         }
         catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
         {
+            Fail(e);
         }
+    }
+
+    // The server can't be reached or the link dropped: nothing more is queued, and the tray icon says so.
+    // After Dispose (which completes the queue) it stays quiet.
+    void Fail(Exception e)
+    {
+        if (sendingQueue.IsAddingCompleted) return;
+        BeginInvoke(new Action(() =>
+        {
+            if (sendingQueue.IsAddingCompleted) return;
+            sendingQueue.CompleteAdding();
+            var icon = TrayIconManager.GetTrayIcon();
+            icon.BalloonTipText = "與伺服器 " + serverAddress + ":" + serverPort + " 的連線失敗：" + e.Message;
+            icon.BalloonTipIcon = ToolTipIcon.Error;
+            icon.ShowBalloonTip(10000);
+        }));
     }
 
     static byte[] ReadExactly(Stream stream, int count)
@@ -123,23 +141,19 @@ public class ClientSession : Form
     }
 
     // The chat controls call Application.DoEvents, which can hand in the next packet before this one is done:
-    // that one waits and is handed in again afterwards.
+    // that one waits in the queue and is handled after it, in the order received.
     void Receive(Packet packet)
     {
-        if (receiving)
-        {
-            postponed.Enqueue(packet);
-            return;
-        }
+        postponed.Enqueue(packet);
+        if (receiving) return;
         receiving = true;
         try
         {
-            Handle(packet);
+            while (postponed.Count > 0) Handle(postponed.Dequeue());
         }
         finally
         {
             receiving = false;
-            while (postponed.Count > 0) BeginInvoke(new Action<Packet>(Receive), postponed.Dequeue());
         }
     }
 
