@@ -516,14 +516,8 @@ public sealed class ChatPanel : UserControl
         else
         {
             Application.DoEvents();
-            if (this.browser.ReadyState != WebBrowserReadyState.Complete)
-            {
-                // The page set in the constructor is still loading: the message is added once it has loaded.
-                WebBrowserDocumentCompletedEventHandler loaded = null;
-                loaded = (s, e) => { this.browser.DocumentCompleted -= loaded; this.AppendMessage(isOwn, sender, message, isSystem); };
-                this.browser.DocumentCompleted += loaded;
-                return;
-            }
+            // The page set in the constructor may still be loading: the message is added once it has loaded.
+            if (this.browser.WaitForPage(() => this.AppendMessage(isOwn, sender, message, isSystem))) return;
             sender = WebUtility.HtmlEncode(sender);
             message = WebUtility.HtmlEncode(message);
             string html = string.Empty;

@@ -697,14 +697,8 @@ public sealed class ChatControl : UserControl
 	public void AppendMessage(bool mine, string from, string html, bool addStreamerIcon)
 	{
 		if (InvokeRequired) { Invoke(new AppendMessageDelegate(AppendMessage), mine, from, html, addStreamerIcon); return; }
-		if (webBrowser.ReadyState != WebBrowserReadyState.Complete)
-		{
-			// The page set in the constructor is still loading: the message is added once it has loaded.
-			WebBrowserDocumentCompletedEventHandler loaded = null;
-			loaded = (s, e) => { webBrowser.DocumentCompleted -= loaded; AppendMessage(mine, from, html, addStreamerIcon); };
-			webBrowser.DocumentCompleted += loaded;
-			return;
-		}
+		// The page set in the constructor may still be loading: the message is added once it has loaded.
+		if (webBrowser.WaitForPage(() => AppendMessage(mine, from, html, addStreamerIcon))) return;
 
 		from = WebUtility.HtmlEncode(from);
 		html = WebUtility.HtmlEncode(html);
