@@ -325,7 +325,7 @@ public sealed class ViewerTests : IDisposable
     [Fact]
     public void TheStringTableHoldsEveryNumberAndAWorkingChatPage()
     {
-        var source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "002_3TViewer", "src");
+        var source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "3TViewer", "src");
         var numbers = Directory.GetFiles(source, "*.cs", SearchOption.AllDirectories)
             .SelectMany(file => Regex.Matches(File.ReadAllText(file), @"(?:Get|akh)\((\d{10})\)").Cast<Match>())
             .Select(match => int.Parse(match.Groups[1].Value)).Distinct().ToList();
