@@ -59,7 +59,7 @@ public class SharedTests
         list.Add(b);
         list.Add(null);
         Assert.Equal(2, list.Count);
-        Assert.Contains(a.Forecolor, Instance.Commers);
+        Assert.Contains(a.Forecolor, Instance.Colors);
         Assert.Same(a, list.FirstOrDefault(1));
         Assert.Same(a, list.FirstOrDefault(1, "x"));
         Assert.Null(list.FirstOrDefault(1, "wrong"));

@@ -747,5 +747,5 @@ public sealed class ChatPanel : UserControl
 
     private delegate void RefreshDelegate();
 
-    private delegate void AppendMessageDelegate(bool p0, string p1, string p2, bool p3);
+    private delegate void AppendMessageDelegate(bool isOwn, string sender, string message, bool isSystem);
 }

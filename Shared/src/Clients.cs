@@ -414,7 +414,7 @@ namespace Shared
             lock (Items)
             {
                 if (string.IsNullOrEmpty(item.Forecolor))
-                    item.Forecolor = Instance.Commers[new Random().Next(0, Instance.Commers.Length - 1)];
+                    item.Forecolor = Instance.Colors[new Random().Next(0, Instance.Colors.Length - 1)];
                 Items.Add(item);
             }
         }

@@ -58,7 +58,7 @@ namespace Shared
     {
         public static string Name = "3T傳輸視頻檢視器";
 
-        public static string[] Commers = new string[]
+        public static string[] Colors = new string[]
         {
             "Red", "Green", "Blue", "Purple", "Teal", "Maroon", "Navy", "Olive",
             "DarkOrange", "DarkCyan", "Crimson", "SteelBlue", "SeaGreen", "Brown"

@@ -600,7 +600,7 @@ public sealed class ChatControl : UserControl
 		this.textBoxEX2.Size = new System.Drawing.Size(223, 22);
 		this.textBoxEX2.TabIndex = 12;
 		this.textBoxEX2.KeyDown += textBoxEX2_KeyDown;
-		this.textBoxEX2.KeyPress += textBox1_KeyPress;
+		this.textBoxEX2.KeyPress += textBoxEX2_KeyPress;
 		// 
 		// ChatControl
 		// 
@@ -631,7 +631,7 @@ public sealed class ChatControl : UserControl
 	public int channelId;
 	public string channelName;
 	private long linkUpdateTime;
-	private string iconText = Shared.Instance.Commers[new Random().Next(0, Shared.Instance.Commers.Length - 1)];
+	private string forecolor = Shared.Instance.Colors[new Random().Next(0, Shared.Instance.Colors.Length - 1)];
 	private Timer timer = new Timer();
 
 	void timer_Tick(object sender, EventArgs e)
@@ -735,7 +735,7 @@ public sealed class ChatControl : UserControl
 		else
 		{
 			htmlBody = htmlBody + StringLookup.akh(1831299209) + ImageEncoder.ToBase64(ImageResources.GetBitmap43(), ImageFormat.Png) + StringLookup.akh(1831300928) + from + StringLookup.akh(1831300944);
-			htmlBody = htmlBody + StringLookup.akh(1831299276) + iconText + StringLookup.akh(1831299380) + from + StringLookup.akh(1831301051);
+			htmlBody = htmlBody + StringLookup.akh(1831299276) + forecolor + StringLookup.akh(1831299380) + from + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831299154) + Shared.Methods.DetectUrl(html) + StringLookup.akh(1831301051);
 			htmlBody = htmlBody + StringLookup.akh(1831301095) + DateTime.Now.ToString(StringLookup.akh(1831301118)) + StringLookup.akh(1831301058);
 
@@ -756,7 +756,7 @@ public sealed class ChatControl : UserControl
 		}
 	}
 
-	private void textBox1_KeyPress(object sender, KeyPressEventArgs e)
+	private void textBoxEX2_KeyPress(object sender, KeyPressEventArgs e)
 	{
 		session.pfAddPacketToSendingQueue(new Shared.Packet(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.Typing, session.NextSequence(), (ushort)0, null));
 	}
