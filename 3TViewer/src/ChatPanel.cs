@@ -452,7 +452,7 @@ public sealed class ChatPanel : UserControl
 
     private void OnTypingTimerTick(object sender, EventArgs e)
     {
-        if (DateTime.Now.Ticks - this.lastActivityTicks > 0x989680L)
+        if (DateTime.Now.Ticks - this.lastActivityTicks > TimeSpan.TicksPerSecond)
         {
             this.typingTimer.Stop();
             this.browser.Document.InvokeScript(StringLookup.Get(1831300001));

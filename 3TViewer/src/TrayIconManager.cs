@@ -54,7 +54,7 @@ public static class TrayIconManager
                 mdiMain.RootDevice.ActorType = Shared.ActorTypes.Student;
                 mdiMain.RootDevice.AdminName = dlg.GetAdminName();
                 mdiMain.RootDevice.AdminPassword = dlg.GetAdminPassword();
-                mdiMain.pfAddPacketToSendingQueue(new Shared.Packet(mdiMain.RootDevice.ID, 0, Shared.BroadcastTypes.None, Shared.DataTypes.TryAdminLogin, mdiMain.NextSequence(), 0, ((Shared.IP2PBase)new Shared.AccountData(mdiMain.RootDevice.ID, dlg.GetAdminName(), dlg.GetAdminPassword())).ToByte()));
+                mdiMain.pfAddPacketToSendingQueue(new Shared.Packet(mdiMain.RootDevice.ID, 0, Shared.BroadcastTypes.None, Shared.DataTypes.TryAdminLogin, mdiMain.NextSequence(), 0, new Shared.AccountData(mdiMain.RootDevice.ID, dlg.GetAdminName(), dlg.GetAdminPassword()).ToByte()));
             }
         }
     }
@@ -63,7 +63,7 @@ public static class TrayIconManager
     {
         mdiMain.RootDevice.ActorType = Shared.ActorTypes.Student;
         mdiMain.RootDevice.Name = System.Environment.MachineName;
-        mdiMain.pfAddPacketToSendingQueue(new Shared.Packet(mdiMain.RootDevice.ID, 0, Shared.BroadcastTypes.None, Shared.DataTypes.TryStudentLogin, mdiMain.NextSequence(), 0, ((Shared.IP2PBase)new Shared.AccountData(mdiMain.RootDevice.ID, mdiMain.RootDevice.AdminName, mdiMain.RootDevice.AdminPassword)).ToByte()));
+        mdiMain.pfAddPacketToSendingQueue(new Shared.Packet(mdiMain.RootDevice.ID, 0, Shared.BroadcastTypes.None, Shared.DataTypes.TryStudentLogin, mdiMain.NextSequence(), 0, new Shared.AccountData(mdiMain.RootDevice.ID, mdiMain.RootDevice.AdminName, mdiMain.RootDevice.AdminPassword).ToByte()));
     }
 
     static void 一般使用登入(object sender, EventArgs e)

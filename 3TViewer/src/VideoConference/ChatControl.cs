@@ -636,7 +636,7 @@ public sealed class ChatControl : UserControl
 
 	void timer_Tick(object sender, EventArgs e)
 	{
-		if (DateTime.Now.Ticks - linkUpdateTime > 10000000)
+		if (DateTime.Now.Ticks - linkUpdateTime > TimeSpan.TicksPerSecond)
 		{
 			timer.Stop();
 			webBrowser.Document.InvokeScript(StringLookup.akh(1831300001));
@@ -685,7 +685,7 @@ public sealed class ChatControl : UserControl
 	{
 		if (textBoxEX2.HasUserText && !String.IsNullOrEmpty(textBoxEX2.Text))
 		{
-			session.SendData(new Shared.Data(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.ChatMessage, session.NextSequence(), ((Shared.IP2PBase)new Shared.ChatData(session.RootDevice.ID, session.RootDevice.Name, channelName, textBoxEX2.Text)).ToByte()));
+			session.SendData(new Shared.Data(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.ChatMessage, session.NextSequence(), new Shared.ChatData(session.RootDevice.ID, session.RootDevice.Name, channelName, textBoxEX2.Text).ToByte()));
 			AppendMessage(true, session.RootDevice.Name, textBoxEX2.Text, false);
 
 			textBoxEX2.Text = String.Empty;
@@ -758,7 +758,7 @@ public sealed class ChatControl : UserControl
 
 	private void textBoxEX2_KeyPress(object sender, KeyPressEventArgs e)
 	{
-		session.pfAddPacketToSendingQueue(new Shared.Packet(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.Typing, session.NextSequence(), (ushort)0, null));
+		session.pfAddPacketToSendingQueue(new Shared.Packet(session.RootDevice.ID, channelId, Shared.BroadcastTypes.Route, Shared.DataTypes.Typing, session.NextSequence(), 0, null));
 	}
 
 	private delegate void RefreshDelegate();
